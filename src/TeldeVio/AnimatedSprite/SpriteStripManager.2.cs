@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework;
+
+namespace TeldeVio.AnimatedSprite
+{
+    /// <summary>
+    /// Resource manager to load, parse, and use SpriteStrips (AnimatedSprite animations).
+    /// </summary>
+    class SpriteStripManager
+    {
+        /// <summary>
+        /// Keyed by the strip's name attribute.
+        /// </summary>
+        public Dictionary<string, SpriteStripList> strips;
+
+        /// <summary>
+        /// Loads a set of sprite strips from an XML source file.
+        /// </summary>
+        /// <param name="sFilename">Source XML file to load</param>
+        /// <returns>The new SpriteStripManager for the resource class.</returns>
+        public static SpriteStripManager ParseXML(string sFilename)
+        {
+            // Each strip element becomes a SpriteStripList with one definition per stripdef, in
+            // document order. That order is the animation index. A duplicate name throws
+            // ArgumentException, and a non-numeric count throws FormatException.
+            XDocument loadedData = XDocument.Load(sFilename);
+            XElement stripList = loadedData.Element("strips");
+
+            SpriteStripManager retval = new SpriteStripManager();
+            var stripsAtt = stripList.Elements("strip");
+
+            retval.strips = new Dictionary<string, SpriteStripList>(stripsAtt.Count());
+
+            foreach (var strip in stripsAtt)
+            {
+                string name = Util.GetAttributeValue(strip, "name");
+                var stripset = strip.Elements("stripdef");
+
+                // A strip with no stripdef gives an empty list, which fails at index 0 once
+                // assigned to an AnimatedSprite.
+                SpriteStripList _ssl = new SpriteStripList(stripset.Count());
+                // Starts at 1 and writes slot i - 1, so the first stripdef lands at index 0.
+                int i = 1;
+                foreach (var single in stripset)
+                {
+                    Vector2 offset = Util.StringToPosVector(Util.GetAttributeValue(single, "offset"));
+                    Vector2 framesize = Util.StringToPosVector(Util.GetAttributeValue(single, "framesize"));
+                    Vector2 spritecenter = Util.StringToPosVector(Util.GetAttributeValue(single, "center"));
+                    TimeSpan timetolive = Util.StringToTimeSpan(Util.GetAttributeValue(single, "life"));
+                    int numframes = Int32.Parse(Util.GetAttributeValue(single, "count"));
+                    // Optional; 0 when absent. It is set after construction because the
+                    // constructor takes no radius.
+                    float radius = Util.GetValueOrDefault(single.Attribute("radius"), 0.0f);
+
+                    _ssl.spriteStrips[i - 1] = new SpriteStripDefinition(offset, framesize, spritecenter, timetolive, numframes);
+                    _ssl.spriteStrips[i - 1].radius = radius;
+                    i++;
+                }
+                retval.strips.Add(name, _ssl);
+            }
+
+            return retval;
+        }
+    }
+}

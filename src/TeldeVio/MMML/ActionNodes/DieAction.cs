@@ -1,0 +1,16 @@
+using Microsoft.Xna.Framework;
+using TeldeVio.MMML.Nodes;
+
+namespace TeldeVio.MMML.ActionNodes
+{
+    class DieAction: ActionNode
+    {
+        public override ACTIONRUNRESULTS Run(IMovableObject target, GameTime gameTime)
+        {
+            // Deactivates the object; ABORT then stops the rest of its script from running.
+            target.ObjectIsActive = false;
+
+            return ACTIONRUNRESULTS.ABORT;
+        }
+    }
+}
