@@ -5,8 +5,6 @@ using Microsoft.Phone.Controls;
 using TeldeVio.MMML;
 using Microsoft.Xna.Framework;
 using System.IO.IsolatedStorage;
-using ThimbleLabs.AppDB.Client.Silverlight;
-using ThimbleLabs.AppDB.Client;
 using TeldeVio.Engine;
 
 namespace HybridBulletHellSimulator

@@ -99,6 +99,42 @@ namespace TeldeVio
         }
 
         // --------------------------------------------------
+        // StringToPosVector
+        //
+        // Converts a string formatted as "x,y" into a Vector2
+        // --------------------------------------------------
+        public static Vector2 StringToPosVector(string strText)
+        {
+            string[] args = strText.Split(',');
+            return new Vector2(float.Parse(args[0]), float.Parse(args[1]));
+        }
+
+        // --------------------------------------------------
+        // StringToTimeSpan
+        //
+        // Converts a frame life in milliseconds into a TimeSpan
+        // --------------------------------------------------
+        public static TimeSpan StringToTimeSpan(string strText)
+        {
+            return TimeSpan.FromMilliseconds(double.Parse(strText));
+        }
+
+        // --------------------------------------------------
+        // GetValueOrDefault
+        //
+        // Returns the attribute's value as a float, or the
+        // default when the attribute is absent
+        // --------------------------------------------------
+        public static float GetValueOrDefault(XAttribute attribute, float defaultValue)
+        {
+            if (attribute == null)
+            {
+                return defaultValue;
+            }
+            return float.Parse(attribute.Value);
+        }
+
+        // --------------------------------------------------
         // GetColorFromXMLAttribute
         //
         // Converts an attribute formatted as followed:

@@ -12,7 +12,7 @@ namespace TeldeVio.AnimatedSprite
     /// A named set of animation strips that all share one texture, loaded from a spritestriplist
     /// XML element.
     /// </summary>
-    public class SpriteStripList
+    public partial class SpriteStripList
     {
         /// <summary>
         /// The name of the texture for the spritestripes
@@ -42,11 +42,6 @@ namespace TeldeVio.AnimatedSprite
         /// The name of the sprite strip list
         /// </summary>
         public string Name;
-
-        /// <summary>
-        /// The list of strip definitions in this list
-        /// </summary>
-        public SpriteStripDefinition[] spriteStrips;               
 
         /// <summary>
         /// Object loaders

@@ -9,24 +9,18 @@ namespace TeldeVio.AnimatedSprite
     /// <summary>
     /// Resource manager to load, parse, and use SpriteStrips (AnimatedSprite animations).
     /// </summary>
-    class SpriteStripManager
+    public partial class SpriteStripManager
     {
-        /// <summary>
-        /// Keyed by the strip's name attribute.
-        /// </summary>
-        public Dictionary<string, SpriteStripList> strips;
-
         /// <summary>
         /// Loads a set of sprite strips from an XML source file.
         /// </summary>
-        /// <param name="sFilename">Source XML file to load</param>
+        /// <param name="loadedData">Source XML document, with the root strips</param>
         /// <returns>The new SpriteStripManager for the resource class.</returns>
-        public static SpriteStripManager ParseXML(string sFilename)
+        private static SpriteStripManager ParseXML(XDocument loadedData)
         {
             // Each strip element becomes a SpriteStripList with one definition per stripdef, in
             // document order. That order is the animation index. A duplicate name throws
             // ArgumentException, and a non-numeric count throws FormatException.
-            XDocument loadedData = XDocument.Load(sFilename);
             XElement stripList = loadedData.Element("strips");
 
             SpriteStripManager retval = new SpriteStripManager();

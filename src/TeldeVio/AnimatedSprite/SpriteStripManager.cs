@@ -9,7 +9,7 @@ using TeldeVio.Engine;
 
 namespace TeldeVio.AnimatedSprite
 {
-    public class SpriteStripManager
+    public partial class SpriteStripManager
     {
         public Dictionary<string, SpriteStripList> strips;
 
@@ -21,6 +21,9 @@ namespace TeldeVio.AnimatedSprite
         public static SpriteStripManager ParseXML(string sFilename)
         {
             XDocument padDoc = XDocument.Load(sFilename);
+            // The other format, with strip and stripdef elements inline, has the root strips.
+            if (padDoc.Root.Name == "strips")
+                return ParseXML(padDoc);
             XElement root =  padDoc.Element("spritestriplist");
 
             var spritestriplist = root.Elements("spritestrip");

@@ -23,10 +23,10 @@ namespace TeldeVio.Engine
         {
             // Loaded in this order. A parse failure throws out of this method, leaving the later
             // managers null.
-            this.sounds = SoundFXManager.ParseXML("Content\\sounds.xml", content);
-            this.textures = TextureManager.ParseXML("Content\\textures.xml", content);
-            this.strips = SpriteStripManager.ParseXML("Content\\spritestrips.xml");
-            this.templates = TemplateManager.ParseXML("Content\\templates.xml");
+            this.sounds = SoundFXManager.ParseXML("Content/sounds.xml", content);
+            this.textures = TextureManager.ParseXML("Content/textures.xml", content);
+            this.strips = SpriteStripManager.ParseXML("Content/spritestrips.xml");
+            this.templates = TemplateManager.ParseXML("Content/templates.xml");
         }
     }
 }

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using TeldeVio;
 using TeldeVio.MMML;
 using TeldeVio.Object;
-using TeldeVio.ResourceHandling;
 using Microsoft.Xna.Framework.Audio;
 using TeldeVio.Audio;
 using TeldeVio.AnimatedSprite;

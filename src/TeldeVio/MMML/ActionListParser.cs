@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using TeldeVio.MMML.ActionNodes;
-using TeldeVio.MMML.LogicNodes;
 using TeldeVio.MMML.ValueNodes;
 using Microsoft.Xna.Framework;
 

@@ -1,7 +1,6 @@
 using System;
 using TeldeVio.AnimatedSprite;
 using TeldeVio.Engine;
-using TeldeVio.Levels;
 using TeldeVio.Object;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using TeldeVio.MMML.Nodes;
 
 namespace TeldeVio.MMML.ActionNodes
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using System.Xml.Linq;
-using TeldeVio.MMML.Nodes;
 using TeldeVio.Engine;
 
 namespace TeldeVio.MMML.ActionNodes
