@@ -161,6 +161,12 @@ namespace System.Windows.Threading
                 queue.Enqueue(a);
         }
 
+        internal void Clear()
+        {
+            lock (queue)
+                queue.Clear();
+        }
+
         internal void RunQueued()
         {
             while (true)

@@ -8,24 +8,24 @@ namespace System.IO.IsolatedStorage
     public class IsolatedStorageSettings
     {
         private static readonly string FilePath = Path.Combine(AppContext.BaseDirectory, "IsolatedStorageSettings.json");
-        private static IsolatedStorageSettings settings;
+        internal static IsolatedStorageSettings Loaded;
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static IsolatedStorageSettings ApplicationSettings
         {
             get
             {
-                if (settings == null)
+                if (Loaded == null)
                 {
-                    settings = new IsolatedStorageSettings();
+                    Loaded = new IsolatedStorageSettings();
                     if (File.Exists(FilePath))
                     {
                         var saved = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(FilePath));
                         foreach (var pair in saved)
-                            settings.values[pair.Key] = JsonSerializer.Deserialize(pair.Value[1], Type.GetType(pair.Value[0]));
+                            Loaded.values[pair.Key] = JsonSerializer.Deserialize(pair.Value[1], Type.GetType(pair.Value[0]));
                     }
                 }
-                return settings;
+                return Loaded;
             }
         }
 

@@ -30,6 +30,7 @@ namespace HybridBulletHellSimulator.Tests
         public void Dispose()
         {
             Game.Dispose();
+            PhoneRun.AudioClosed();
         }
     }
 
