@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows;
 using Microsoft.Phone.Controls;
 using Microsoft.Xna.Framework.Audio;
@@ -53,6 +54,12 @@ namespace HybridBulletHellSimulator.Tests
         {
             FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
             state.SetValue(null, Enum.ToObject(state.FieldType, 0));
+        }
+
+        /// <summary>Real time for what answers off the game's thread, whose frames run faster than that here.</summary>
+        public static Action RealTime(double seconds)
+        {
+            return () => Thread.Sleep(TimeSpan.FromSeconds(seconds));
         }
 
         public static PhoneApplicationPage Page

@@ -40,7 +40,7 @@ namespace HybridBulletHellSimulator.Tests
             var output = PhoneRun.Run(new object[] { "tap grdStart" }.Concat(GameOver("btnVeteran")).Concat(new object[] {
                 (Action)(() => score = World.CurrentWorld.Score),
                 "tap btnPreSubmit", "show", "tap btnPlayerName", "type Ace Pilot Of The Night", "tap btnSubmitScore", "show",
-                "tap btnLeaderboards", "wait 0.5", "show" }).ToArray()).Where(l => !l.StartsWith("vibrate")).ToList();
+                "tap btnLeaderboards", PhoneRun.RealTime(0.5), "wait 0.1", "show" }).ToArray()).Where(l => !l.StartsWith("vibrate")).ToList();
 
             Assert.Equal(new[] { "VETERAN", "Name", "Bullet Newbie", "Score", score.ToString() }, output.Skip(2).Take(5));
             int keyboard = output.IndexOf("keyboard Enter Your Name: Bullet Newbie");
@@ -76,7 +76,8 @@ namespace HybridBulletHellSimulator.Tests
                     client.SubmitScore("YOUR_APP_KEY", "veteran", "YOUR_SECRET_KEY", "user" + i, "User " + i, i * 100, "t=1");
                 client.SubmitScore("YOUR_APP_KEY", "veteran", "YOUR_SECRET_KEY", Player, "Me", 550, "t=1");
                 client.SubmitScore("YOUR_APP_KEY", "veteran", "YOUR_SECRET_KEY", Player, "Me", 450, "t=1");
-            }), "tap grdStart", "tap btnLeaderboards", "wait 0.5", "show", "tap pviImpossible", "wait 0.5", "show");
+            }), "tap grdStart", "tap btnLeaderboards", PhoneRun.RealTime(0.5), "wait 0.1", "show",
+                "tap pviImpossible", PhoneRun.RealTime(0.5), "wait 0.1", "show");
 
             var expected = new[] { 1200, 1100, 1000, 900, 800, 700, 600, 550, 500, 400 }
                 .SelectMany((score, i) => new[] { (i + 1) + ".", score.ToString() });
