@@ -26,7 +26,6 @@ namespace System.Windows.Navigation
     {
         public Uri Uri { get; }
         public Exception Exception { get; }
-        public bool Handled { get; set; }
 
         public NavigationFailedEventArgs(Uri uri, Exception exception)
         {
