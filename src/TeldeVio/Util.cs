@@ -92,10 +92,8 @@ namespace TeldeVio
         // --------------------------------------------------
         public static Vector2 GetVector2FromXMLAttribute(XElement parent, string attributeName)
         {
-            string strText = GetAttributeValue(parent, attributeName);
             // Both parts are required; an empty or one-part value throws.
-            string[] args = strText.Split(',');
-            return new Vector2(float.Parse(args[0]), float.Parse(args[1]));
+            return StringToPosVector(GetAttributeValue(parent, attributeName));
         }
 
         // --------------------------------------------------

@@ -49,7 +49,7 @@ namespace HybridBulletHellSimulator.Tests
         [Fact]
         public void PlayFiresVolleysAndWarpsBringEnemiesThatFire()
         {
-            var output = PhoneRun.Run("tap grdStart", "tap btnNewGame", "tap btnImpossible", "wait 4.3", Check(() =>
+            PhoneRun.Run("tap grdStart", "tap btnNewGame", "tap btnImpossible", "wait 4.3", Check(() =>
             {
                 Assert.InRange(World.TotalGameTime.TotalSeconds, 3.9, 4.1);
                 Assert.True(World.PlayerBullets.sprites.Count(s => s.IsActive) >= 3);
