@@ -36,8 +36,10 @@ namespace HybridBulletHellSimulator
                 throw new ArgumentNullException("serviceType");
             }
 
-            // An unregistered type throws KeyNotFoundException rather than returning null.
-            return services[serviceType];
+            // An unregistered type gives null, as IServiceProvider asks.
+            object service;
+            services.TryGetValue(serviceType, out service);
+            return service;
         }
 
         public void RemoveService(Type serviceType)

@@ -302,9 +302,10 @@ namespace HybridBulletHellSimulator
             hsHighSCore.DoGameOver();
 
             World.CurrentWorld.Difficulty = -1;
-            // Setting the slider keeps OnBackKeyPress in step with the game-over screen.
-            sldCurrentMenu.Value = (double)MENU_SCREENS.GAME_OVER;
+            // Setting the slider keeps OnBackKeyPress in step with the game-over screen. PauseGame
+            // resets it to MAIN_MENU, so it is set after PauseGame.
             PauseGame();
+            sldCurrentMenu.Value = (double)MENU_SCREENS.GAME_OVER;
 
             // This state is set after PauseGame because PauseGame forces "MenuMain"; reversing the
             // order would hide the game-over screen.
@@ -315,6 +316,12 @@ namespace HybridBulletHellSimulator
         {
             timer.Stop();
             SharedGraphicsDeviceManager.Current.GraphicsDevice.SetSharingMode(false);
+            // Leaving by Back destroys the page, so it lets go of the application's lifetime events.
+            if (e.NavigationMode == NavigationMode.Back)
+            {
+                Microsoft.Phone.Shell.PhoneApplicationService.Current.Deactivated -= new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(Game1_Deactivated);
+                Microsoft.Phone.Shell.PhoneApplicationService.Current.Activated -= new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(Game1_Activated);
+            }
 
             base.OnNavigatedFrom(e);
         }
@@ -762,10 +769,10 @@ namespace HybridBulletHellSimulator
 
         void Game1_Deactivated(object sender, Microsoft.Phone.Shell.DeactivatedEventArgs e)
         {
-            // The app is being backgrounded: flag the game as locked and bring up the pause menu,
-            // so it isn't running when the player returns.
-            currGamestate = GAME_STATE.LOCKED;
+            // The app is being backgrounded: bring up the pause menu and flag the game as locked,
+            // so it isn't running when the player returns. PauseGame sets PAUSED, so LOCKED comes after it.
             PauseGame();
+            currGamestate = GAME_STATE.LOCKED;
         }
 
         void Game1_Activated(object sender, Microsoft.Phone.Shell.ActivatedEventArgs e)

@@ -10,10 +10,17 @@ using System.Xml.Linq;
 
 namespace System.Windows.Navigation
 {
+    public enum NavigationMode
+    {
+        New,
+        Back
+    }
+
     public class NavigationEventArgs : EventArgs
     {
         public object Content { get; }
         public Uri Uri { get; }
+        public NavigationMode NavigationMode { get; internal set; }
 
         public NavigationEventArgs(object content, Uri uri)
         {
@@ -125,7 +132,7 @@ namespace Microsoft.Phone.Controls
         {
             var current = (PhoneApplicationPage)Content;
             PhoneApplicationPage previous = backStack.Pop();
-            current.OnNavigatedFrom(new NavigationEventArgs(previous, previous.Uri));
+            current.OnNavigatedFrom(new NavigationEventArgs(previous, previous.Uri) { NavigationMode = NavigationMode.Back });
             Show(previous);
         }
 

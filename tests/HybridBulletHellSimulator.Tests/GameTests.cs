@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using TeldeVio.Engine;
@@ -22,6 +24,13 @@ namespace HybridBulletHellSimulator.Tests
         private static Action Check(Action check)
         {
             return check;
+        }
+
+        /// <summary>The handlers of one of the application's lifetime events.</summary>
+        private static Delegate[] Handlers(string lifetimeEvent)
+        {
+            FieldInfo handler = typeof(PhoneApplicationService).GetField(lifetimeEvent, BindingFlags.NonPublic | BindingFlags.Instance);
+            return ((Delegate)handler.GetValue(PhoneApplicationService.Current)).GetInvocationList();
         }
 
         [Fact]
@@ -121,16 +130,18 @@ namespace HybridBulletHellSimulator.Tests
         public void SentToTheBackgroundTheGameLocksBehindThePauseMenu()
         {
             TimeSpan played = TimeSpan.Zero;
-            var output = PhoneRun.Run("tap grdStart", "tap btnNewGame", "tap btnVeteran", "wait 1", "deactivate", Check(() =>
+            var output = PhoneRun.Run("tap grdStart", "back", "tap grdStart", "tap btnNewGame", "tap btnVeteran", "wait 1", "deactivate", Check(() =>
             {
-                Assert.Equal(GamePage.GAME_STATE.PAUSED, GamePage.currGamestate);
+                Assert.Equal(GamePage.GAME_STATE.LOCKED, GamePage.currGamestate);
+                Assert.Single(Handlers("Deactivated"), h => h.Target is GamePage);
+                Assert.Single(Handlers("Activated"), h => h.Target is GamePage);
                 played = World.TotalGameTime;
             }), "wait 1", "activate", "wait 1", "show", Check(() =>
             {
                 Assert.Equal(GamePage.GAME_STATE.PAUSED, GamePage.currGamestate);
                 Assert.Equal(played, World.TotalGameTime);
             }));
-            Assert.Equal(new[] { "VETERAN", "Resume", "New Game" }, output.Where(l => !l.StartsWith("vibrate")).Skip(2).Take(3));
+            Assert.Equal(new[] { "VETERAN", "Resume", "New Game" }, output.Where(l => !l.StartsWith("vibrate")).Skip(4).Take(3));
         }
     }
 }
