@@ -19,11 +19,10 @@ namespace TeldeVio
         private float _objectHeading;
         private float _objectVelocity;
 
-        private Color _objectspritetint;
+        private Color _objectspritetint = Color.White;
         /// <summary>
-        /// _objectspritetint starts as default(Color), all zero. Setting alpha before any tint
-        /// therefore makes the sprite fully transparent; tint stays White only until one of the two
-        /// is set.
+        /// _objectspritetint starts as White, as Sprite's tint does, so alpha set before any tint
+        /// is applied to White.
         /// </summary>
         private float _objectspritealpha = 1.0f;
 

@@ -104,8 +104,9 @@ namespace TeldeVio
         /// <returns>Bounding BOx rectangle</returns>
         public Rectangle GetCollisionRect()
         {
-            // Top-left corner at position. It ignores spriteCenter, rotation and scale.
-            return new Rectangle((int)position.X, (int)position.Y, (int)size.X, (int)size.Y);
+            // Top-left corner at position less spriteCenter, the origin Draw uses. It ignores
+            // rotation and scale.
+            return new Rectangle((int)(position.X - spriteCenter.X), (int)(position.Y - spriteCenter.Y), (int)size.X, (int)size.Y);
         }
 
         public bool ContainsPoint(Vector2 posCheck)

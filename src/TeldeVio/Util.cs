@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Microsoft.Xna.Framework;
 using System.Xml.Linq;
 using TeldeVio.MMML.ActionNodes;
@@ -104,7 +105,7 @@ namespace TeldeVio
         public static Vector2 StringToPosVector(string strText)
         {
             string[] args = strText.Split(',');
-            return new Vector2(float.Parse(args[0]), float.Parse(args[1]));
+            return new Vector2(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture));
         }
 
         // --------------------------------------------------
@@ -114,7 +115,7 @@ namespace TeldeVio
         // --------------------------------------------------
         public static TimeSpan StringToTimeSpan(string strText)
         {
-            return TimeSpan.FromMilliseconds(double.Parse(strText));
+            return TimeSpan.FromMilliseconds(double.Parse(strText, CultureInfo.InvariantCulture));
         }
 
         // --------------------------------------------------
@@ -129,7 +130,7 @@ namespace TeldeVio
             {
                 return defaultValue;
             }
-            return float.Parse(attribute.Value);
+            return float.Parse(attribute.Value, CultureInfo.InvariantCulture);
         }
 
         // --------------------------------------------------

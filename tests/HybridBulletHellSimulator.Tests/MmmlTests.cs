@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 using TeldeVio;
 using TeldeVio.MMML;
@@ -21,6 +22,18 @@ namespace HybridBulletHellSimulator.Tests
             Assert.Equal(5f, Eval("(2)(3)"));
             Assert.Equal(3f, Eval("5*-2"));
             Assert.Equal(2.5f, Eval("10/(2*2)"));
+
+            // Scripts write decimals with a dot, whatever the phone's culture.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(3f, Eval("1.5*2"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using TeldeVio.AnimatedSprite;
 using TeldeVio.Engine;
+using TeldeVio.MMML;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -124,6 +126,15 @@ namespace HybridBulletHellSimulator.Tests
             Assert.NotEmpty(bullets);
             // Aimed at the ship: each bullet moves toward where the ship stood.
             Assert.All(bullets, b => Assert.True(b.velocity.Y > 0));
+        }
+
+        [Fact]
+        public void AnArcLaunchesItsCountEvenWhenItsStartAndEndMeet()
+        {
+            var arc = new ActionListParser().parseBaseActionNode(XElement.Parse(@"<action><arclaunch type='enemy_bullet' position='240,100'
+                spritestrip='enemybullet' template='enemybullet' lifespan='5' acceleration='0' velocity='100' start='90' end='90' numobjects='3'/></action>"));
+            arc.Run(null, null);
+            Assert.Equal(3, Active(world.EnemyBullets));
         }
 
         [Fact]

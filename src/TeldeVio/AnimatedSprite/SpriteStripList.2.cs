@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
@@ -74,7 +75,7 @@ namespace TeldeVio.AnimatedSprite
             {
                 SpriteStripDefinition def = new SpriteStripDefinition();
                 // framelife is in milliseconds; "100" gives a 0.1 second frame.
-                def.frameLife = TimeSpan.FromMilliseconds(double.Parse(Util.GetAttributeValue(n, "framelife")));
+                def.frameLife = TimeSpan.FromMilliseconds(double.Parse(Util.GetAttributeValue(n, "framelife"), CultureInfo.InvariantCulture));
                 // framesize, spritecenter and stripoffset must each be an "x,y" pair, otherwise
                 // parsing throws.
                 def.frameSize = Util.GetVector2FromXMLAttribute(n, "framesize");
@@ -93,7 +94,7 @@ namespace TeldeVio.AnimatedSprite
                 }
                 else
                 {
-                    def.radius = float.Parse(r);
+                    def.radius = float.Parse(r, CultureInfo.InvariantCulture);
                 }
 			 sprites.Add(def);
             }

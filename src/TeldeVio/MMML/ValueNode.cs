@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Microsoft.Xna.Framework;
@@ -26,13 +27,13 @@ namespace TeldeVio.MMML
         }
         
         /// <summary>
-        /// Uses float.Parse with the current culture, so the decimal separator depends on the
-        /// phone's culture.
+        /// Uses float.Parse with the invariant culture, so scripts write decimals with a dot
+        /// whatever the phone's culture.
         /// </summary>
         public ValueNode(string sNumber) 
         {
             this.valueType = VALUE_TYPE.STATIC;
-            this.Value = float.Parse(sNumber);
+            this.Value = float.Parse(sNumber, CultureInfo.InvariantCulture);
         }
         
         /// <summary>

@@ -64,12 +64,15 @@ namespace TeldeVio.MMML.ActionNodes
         {
             float startValue = start.GetValue(target);
             float endValue = end.GetValue(target);
+            float count = numobjects.GetValue(target);
             // Gap between launch angles, e.g. start 0, end 90, numobjects 4 gives 30, so shots go
             // at 0, 30, 60 and 90.
-            float spread = (endValue - startValue) / (numobjects.GetValue(target) - 1);
+            float spread = (endValue - startValue) / (count - 1);
 
-            // Float steps can add up to just past end, so the last shot may be skipped.
-            for (float angle = startValue; angle <= endValue; angle += spread)
+            // The shots are counted, so a zero spread or float steps that add up to just past end
+            // neither repeat nor skip one.
+            float angle = startValue;
+            for (int i = 0; i < count; i++, angle += spread)
             {
                 World.CurrentWorld.LaunchObject(objectType, actualSpriteStrip,
                     objectTemplate,
