@@ -770,7 +770,8 @@ namespace HybridBulletHellSimulator
         void Game1_Deactivated(object sender, Microsoft.Phone.Shell.DeactivatedEventArgs e)
         {
             // The app is being backgrounded: bring up the pause menu and flag the game as locked,
-            // so it isn't running when the player returns. PauseGame sets PAUSED, so LOCKED comes after it.
+            // so it isn't running when the player returns. PauseGame sets PAUSED, so LOCKED is set
+            // after it.
             PauseGame();
             currGamestate = GAME_STATE.LOCKED;
         }

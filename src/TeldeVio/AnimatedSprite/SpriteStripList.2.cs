@@ -1,6 +1,6 @@
 using System;
-using System.Globalization;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
 using TeldeVio.Engine;
@@ -75,7 +75,7 @@ namespace TeldeVio.AnimatedSprite
             {
                 SpriteStripDefinition def = new SpriteStripDefinition();
                 // framelife is in milliseconds; "100" gives a 0.1 second frame.
-                def.frameLife = TimeSpan.FromMilliseconds(double.Parse(Util.GetAttributeValue(n, "framelife"), CultureInfo.InvariantCulture));
+                def.frameLife = Util.StringToTimeSpan(Util.GetAttributeValue(n, "framelife"));
                 // framesize, spritecenter and stripoffset must each be an "x,y" pair, otherwise
                 // parsing throws.
                 def.frameSize = Util.GetVector2FromXMLAttribute(n, "framesize");
