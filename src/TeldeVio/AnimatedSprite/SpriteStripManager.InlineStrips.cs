@@ -24,18 +24,18 @@ namespace TeldeVio.AnimatedSprite
             XElement stripList = loadedData.Element("strips");
 
             SpriteStripManager retval = new SpriteStripManager();
-            var stripsAtt = stripList.Elements("strip");
+            var stripElements = stripList.Elements("strip");
 
-            retval.strips = new Dictionary<string, SpriteStripList>(stripsAtt.Count());
+            retval.strips = new Dictionary<string, SpriteStripList>(stripElements.Count());
 
-            foreach (var strip in stripsAtt)
+            foreach (var strip in stripElements)
             {
                 string name = Util.GetAttributeValue(strip, "name");
                 var stripset = strip.Elements("stripdef");
 
                 // A strip with no stripdef gives an empty list, which fails at index 0 once
                 // assigned to an AnimatedSprite.
-                SpriteStripList _ssl = new SpriteStripList(stripset.Count());
+                SpriteStripList spriteList = new SpriteStripList(stripset.Count());
                 // Starts at 1 and writes slot i - 1, so the first stripdef lands at index 0.
                 int i = 1;
                 foreach (var single in stripset)
@@ -49,11 +49,11 @@ namespace TeldeVio.AnimatedSprite
                     // constructor takes no radius.
                     float radius = Util.GetValueOrDefault(single.Attribute("radius"), 0.0f);
 
-                    _ssl.spriteStrips[i - 1] = new SpriteStripDefinition(offset, framesize, spritecenter, timetolive, numframes);
-                    _ssl.spriteStrips[i - 1].radius = radius;
+                    spriteList.spriteStrips[i - 1] = new SpriteStripDefinition(offset, framesize, spritecenter, timetolive, numframes);
+                    spriteList.spriteStrips[i - 1].radius = radius;
                     i++;
                 }
-                retval.strips.Add(name, _ssl);
+                retval.strips.Add(name, spriteList);
             }
 
             return retval;

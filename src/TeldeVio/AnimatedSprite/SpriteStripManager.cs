@@ -20,28 +20,28 @@ namespace TeldeVio.AnimatedSprite
         /// </summary>
         public static SpriteStripManager ParseXML(string sFilename)
         {
-            XDocument padDoc = XDocument.Load(sFilename);
+            XDocument xmlDoc = XDocument.Load(sFilename);
             // The other format, with strip and stripdef elements inline, has the root strips.
-            if (padDoc.Root.Name == "strips")
-                return ParseXML(padDoc);
-            XElement root =  padDoc.Element("spritestriplist");
+            if (xmlDoc.Root.Name == "strips")
+                return ParseXML(xmlDoc);
+            XElement root =  xmlDoc.Element("spritestriplist");
 
             var spritestriplist = root.Elements("spritestrip");
             
-            var sampleTextures = new SpriteStripManager();
+            var stripManager = new SpriteStripManager();
 
             // Presized to the element count, which enumerates the elements once before the loop
             // enumerates them again.
-            sampleTextures.strips = new Dictionary<string, SpriteStripList>(spritestriplist.Count());
+            stripManager.strips = new Dictionary<string, SpriteStripList>(spritestriplist.Count());
                                    
             foreach (XElement spriteElement in spritestriplist)
             {
                 var path = Util.GetAttributeValue(spriteElement, "path");                
                 var slist = SpriteStripList.ParseXML(path);
-                sampleTextures.strips.Add(slist.Name, slist);
+                stripManager.strips.Add(slist.Name, slist);
             }
 
-            return sampleTextures;
+            return stripManager;
         }
     }
 }

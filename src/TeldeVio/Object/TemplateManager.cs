@@ -20,16 +20,16 @@ namespace TeldeVio.Object
         /// </summary>
         public static TemplateManager ParseXML(string sFilename)
         {                          
-            XDocument padDoc = XDocument.Load(sFilename);
-            XElement root =  padDoc.Element("objecttemplatelist");
+            XDocument xmlDoc = XDocument.Load(sFilename);
+            XElement root =  xmlDoc.Element("objecttemplatelist");
            
             var templateList = new TemplateManager();
             var objectlist = root.Elements("objecttemplate");
             templateList.templates = new Dictionary<string, ObjectTemplate>(objectlist.Count());            
 
-            foreach (XElement spriteElement in objectlist)
+            foreach (XElement templateElement in objectlist)
             {
-                var template = ObjectTemplate.ParseXML(Util.GetAttributeValue(spriteElement, "path"));
+                var template = ObjectTemplate.ParseXML(Util.GetAttributeValue(templateElement, "path"));
                 templateList.templates.Add(template.name, template);
             }
 

@@ -22,15 +22,15 @@ namespace TeldeVio.Texture
             XElement textureList = loadedData.Element("texturelist");
             TextureManager retval = new TextureManager();
 
-            var texturesAtt = textureList.Elements("texture");
+            var textureElements = textureList.Elements("texture");
 
             // Presized to the element count, which enumerates the elements once more.
-            retval.textures = new Dictionary<string, Texture2D>(texturesAtt.Count());
+            retval.textures = new Dictionary<string, Texture2D>(textureElements.Count());
 
-            foreach (var inp in texturesAtt)
+            foreach (var textureElement in textureElements)
             {
-                string name = Util.GetAttributeValue(inp, "name");
-                string contentname = Util.GetAttributeValue(inp, "contentname");
+                string name = Util.GetAttributeValue(textureElement, "name");
+                string contentname = Util.GetAttributeValue(textureElement, "contentname");
 
                 var tex = Content.Load<Texture2D>(contentname);
                 retval.textures.Add(name, tex);
