@@ -92,11 +92,11 @@ namespace HybridBulletHellSimulator
             timer.Update += OnUpdate;
             timer.Draw += OnDraw;    
 
-            Microsoft.Phone.Shell.PhoneApplicationService.Current.Deactivated += new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(Game1_Deactivated);
-            Microsoft.Phone.Shell.PhoneApplicationService.Current.Activated += new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(Game1_Activated);
+            Microsoft.Phone.Shell.PhoneApplicationService.Current.Deactivated += new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(Application_Deactivated);
+            Microsoft.Phone.Shell.PhoneApplicationService.Current.Activated += new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(Application_Activated);
             SizeChanged += new SizeChangedEventHandler(GamePage_SizeChanged);
             sbHideMenu.Completed += new EventHandler(sbHideMenu_Completed);
-            hsHighSCore.OnScoreSubmitted += new ctlHighscore.ScoreSubmittedHandler(hsHighSCore_OnScoreSubmitted);
+            hsHighScore.OnScoreSubmitted += new ctlHighscore.ScoreSubmittedHandler(hsHighScore_OnScoreSubmitted);
         }
 
         private void GamePage_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -193,8 +193,8 @@ namespace HybridBulletHellSimulator
 
             currGamestate = GAME_STATE.PAUSED;
             currMenuScreen = MENU_SCREENS.MAIN_MENU;
-            // 0 is MAIN_MENU; OnBackKeyPress reads this slider to know which screen is open.
-            sldCurrentMenu.Value = 0;
+            // OnBackKeyPress reads this slider to know which screen is open.
+            sldCurrentMenu.Value = (double)MENU_SCREENS.MAIN_MENU;
             sbShowMenu.Begin();
             sbLogoAnim.Begin();
             grdMenu.IsHitTestVisible = true;
@@ -298,8 +298,8 @@ namespace HybridBulletHellSimulator
         {
             // The difficulty is handed to the highscore control before it is reset to -1 below,
             // since the score is tied to the level just played.
-            hsHighSCore.Difficulty = World.CurrentWorld.Difficulty;
-            hsHighSCore.DoGameOver();
+            hsHighScore.Difficulty = World.CurrentWorld.Difficulty;
+            hsHighScore.DoGameOver();
 
             World.CurrentWorld.Difficulty = -1;
             // Setting the slider keeps OnBackKeyPress in step with the game-over screen. PauseGame
@@ -319,8 +319,8 @@ namespace HybridBulletHellSimulator
             // Leaving by Back destroys the page, so it lets go of the application's lifetime events.
             if (e.NavigationMode == NavigationMode.Back)
             {
-                Microsoft.Phone.Shell.PhoneApplicationService.Current.Deactivated -= new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(Game1_Deactivated);
-                Microsoft.Phone.Shell.PhoneApplicationService.Current.Activated -= new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(Game1_Activated);
+                Microsoft.Phone.Shell.PhoneApplicationService.Current.Deactivated -= new EventHandler<Microsoft.Phone.Shell.DeactivatedEventArgs>(Application_Deactivated);
+                Microsoft.Phone.Shell.PhoneApplicationService.Current.Activated -= new EventHandler<Microsoft.Phone.Shell.ActivatedEventArgs>(Application_Activated);
             }
 
             base.OnNavigatedFrom(e);
@@ -767,7 +767,7 @@ namespace HybridBulletHellSimulator
 
         #endregion
 
-        void Game1_Deactivated(object sender, Microsoft.Phone.Shell.DeactivatedEventArgs e)
+        void Application_Deactivated(object sender, Microsoft.Phone.Shell.DeactivatedEventArgs e)
         {
             // The app is being backgrounded: bring up the pause menu and flag the game as locked,
             // so it isn't running when the player returns. PauseGame sets PAUSED, so LOCKED is set
@@ -776,7 +776,7 @@ namespace HybridBulletHellSimulator
             currGamestate = GAME_STATE.LOCKED;
         }
 
-        void Game1_Activated(object sender, Microsoft.Phone.Shell.ActivatedEventArgs e)
+        void Application_Activated(object sender, Microsoft.Phone.Shell.ActivatedEventArgs e)
         {
             // Only a page that was locked on deactivation is returned to the pause menu on
             // activation.
@@ -793,7 +793,7 @@ namespace HybridBulletHellSimulator
         /// Button Tags "0" to "3" map to Difficulty 1 to 4. A Tag outside that range leaves the
         /// difficulty as it was, but the level is still reset and play resumes.
         /// </summary>
-        private void btnDifficultyEasy_Click(object sender, RoutedEventArgs e)
+        private void btnDifficulty_Click(object sender, RoutedEventArgs e)
         {
             Button b = (Button)sender;
             switch ((string)b.Tag)
@@ -858,7 +858,7 @@ namespace HybridBulletHellSimulator
             webBrowserTask.Show();
         }
 
-        void hsHighSCore_OnScoreSubmitted()
+        void hsHighScore_OnScoreSubmitted()
         {
             
             VisualStateManager.GoToState(this, "MenuMain", true);
@@ -866,7 +866,7 @@ namespace HybridBulletHellSimulator
 
         private void btnLeaderboards_Click(object sender, RoutedEventArgs e)
         {
-            lbBoards.LoadCurrrentScore();
+            lbBoards.LoadCurrentScore();
             VisualStateManager.GoToState(this, "MenuLeaderboard", true);
         }
         #endregion

@@ -31,8 +31,8 @@ namespace HybridBulletHellSimulator
             if (e.Item.Content != null)
                 if (e.Item.Content.GetType() == typeof(ctlLeaderBoard))
                 {
-                    ctlLeaderBoard ptl = (ctlLeaderBoard)e.Item.Content;
-                    ptl.GetScores();
+                    ctlLeaderBoard leaderBoard = (ctlLeaderBoard)e.Item.Content;
+                    leaderBoard.GetScores();
                 }
         }
 
@@ -46,7 +46,7 @@ namespace HybridBulletHellSimulator
         /// Refreshes the selected item only. It does nothing when no item is selected or the
         /// content is another type. The cast throws if SelectedItem is not a PivotItem.
         /// </summary>
-        public void LoadCurrrentScore()
+        public void LoadCurrentScore()
         {
             PivotItem pivotItem = (PivotItem)pvtMain.SelectedItem;
             if (pivotItem != null)
@@ -54,8 +54,8 @@ namespace HybridBulletHellSimulator
                 if (pivotItem.Content != null)
                     if (pivotItem.Content.GetType() == typeof(ctlLeaderBoard))
                 {
-                    ctlLeaderBoard ptl = (ctlLeaderBoard)pivotItem.Content;
-                    ptl.GetScores();
+                    ctlLeaderBoard leaderBoard = (ctlLeaderBoard)pivotItem.Content;
+                    leaderBoard.GetScores();
                 }
             }
         }
