@@ -630,7 +630,7 @@ namespace HybridBulletHellSimulator
             // doesn't take over the drag.
             for (int i = 0; i < tc.Count; i++)
                 if (tc[i].Id == LastTouchID)
-                    firstpoint = new TouchLocation?(tc[i]);
+                    firstpoint = tc[i];
 
             // On a new touch, only record where it started and don't move. Otherwise the first
             // delta would be measured from the previous finger's last spot and the ship would

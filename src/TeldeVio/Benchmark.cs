@@ -21,7 +21,7 @@ namespace TeldeVio
 				var totalElapsedMilliseconds = TotalGameTime.TotalMilliseconds - _lastUpdateMilliseconds;
 			
 				// E.g. 61 draws over 1016 ms gives about 60 fps.
-				fps = (float)newUpdates / totalElapsedMilliseconds * 1000;
+				fps = newUpdates / totalElapsedMilliseconds * 1000;
 				_lastUpdateMilliseconds = TotalGameTime.TotalMilliseconds;
 				_lastDrawCount = _drawCount;
 			}

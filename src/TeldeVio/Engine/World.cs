@@ -406,7 +406,6 @@ namespace TeldeVio.Engine
                     AnimatedSprite.AnimatedSprite Bullet = PlayerBullets.sprites[a];
                     if (Bullet.ObjectIsActive)
                     {
-                        bool Hit = false;
                         for (int b = 0; b < Enemies.sprites.Length; b++)
                         {
                             AnimatedSprite.AnimatedSprite Enemy = Enemies.sprites[b];
@@ -436,7 +435,6 @@ namespace TeldeVio.Engine
                                 }
 
                                 PlayerBullets.ReclaimSprite(Bullet);
-                                Hit = true;
                                 break;
                             }
                         }

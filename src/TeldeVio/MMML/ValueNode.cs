@@ -259,7 +259,6 @@ namespace TeldeVio.MMML
                         // Empty parentheses produce an empty list, which the group constructor
                         // cannot evaluate.
                         subValues.Add(new ValueNode(valueList));
-                        valueList = null;
                         valueList = subValues;
                         continue;
                     default:

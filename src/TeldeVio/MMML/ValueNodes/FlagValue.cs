@@ -32,9 +32,9 @@ namespace TeldeVio.MMML.ValueNodes
                 case MMML.ActionNodes.FlagToCheck.Int1:
                     // Integer flags are widened to float here; SetFlagAction floors on the way in,
                     // so 2.7 stored reads back as 2.
-                    return (float)src.flagi1;
+                    return src.flagi1;
                 case MMML.ActionNodes.FlagToCheck.Int2:
-                    return (float)src.flagi2;
+                    return src.flagi2;
             }
             // An unrecognised flag reads as zero rather than throwing.
             return 0.0f;

@@ -21,8 +21,7 @@ namespace TeldeVio.MMML.ValueNodes
         public override float GetValue(IMovableObject srcObject)
         {
             // Range is 0 up to but not including 1, and a new number is drawn on every read.
-            var newValue = (float)rand.NextDouble();
-            return newValue;
+            return (float)rand.NextDouble();
         }
     }
 }
