@@ -249,15 +249,15 @@ namespace HybridBulletHellSimulator
                 // bottom where score and time are drawn (y=730).
                 World.CurrentWorld = new World(100, 1000, 1000, 700, new Rectangle(0, 0, 480, 650));
 
-                AnimatedSprite pl = new AnimatedSprite();
-                pl.texture = ResourceLoader.current.textures.textures["player"];
-                pl.stripList = ResourceLoader.current.strips.strips["player"];
-                pl.ResetSourceRect();
+                AnimatedSprite player = new AnimatedSprite();
+                player.texture = ResourceLoader.current.textures.textures["player"];
+                player.stripList = ResourceLoader.current.strips.strips["player"];
+                player.ResetSourceRect();
                 // Bottom centre of the 480-wide screen, matching the Y limit of 620 in MovePlayer.
-                pl.ObjectPosition = new Vector2(240,620);
-                pl.ObjectSpriteRotation = MathHelper.ToRadians(-90);
-                pl.ObjectIsActive = false;
-                World.CurrentWorld.Player = pl;
+                player.ObjectPosition = new Vector2(240,620);
+                player.ObjectSpriteRotation = MathHelper.ToRadians(-90);
+                player.ObjectIsActive = false;
+                World.CurrentWorld.Player = player;
 
                 fontDefault = contentManager.Load<SpriteFont>("default");
                 fontQuartz = contentManager.Load<SpriteFont>("quartz");

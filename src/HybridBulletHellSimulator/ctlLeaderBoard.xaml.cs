@@ -62,20 +62,20 @@ namespace HybridBulletHellSimulator
             
         }
 
-        void oClient_GotScoreList(string appKey, string boardKey, WP7AppDBClientLib.WP7AppDBSvc.wp7_score[] oScore, int pageIndex, int pageSize)
+        void oClient_GotScoreList(string appKey, string boardKey, WP7AppDBClientLib.WP7AppDBSvc.wp7_score[] oScores, int pageIndex, int pageSize)
         {
             // switch back to UI thread to update UI
             this.Dispatcher.BeginInvoke(() =>
             {
-                for (int i = 0; i < oScore.Length;i++ )
+                for (int i = 0; i < oScores.Length;i++ )
                 {
 
                     // userID is overwritten with the rank, "1." and so on, which is what the list
                     // template binds to.
-                    oScore[i].userID = (i + 1).ToString() + ".";
+                    oScores[i].userID = (i + 1).ToString() + ".";
                 }
 
-                lstScore.ItemsSource = oScore;
+                lstScore.ItemsSource = oScores;
                 
             });
 
