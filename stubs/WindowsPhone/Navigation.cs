@@ -31,14 +31,6 @@ namespace System.Windows.Navigation
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        public Uri Uri { get; }
-        public Exception Exception { get; }
-
-        public NavigationFailedEventArgs(Uri uri, Exception exception)
-        {
-            Uri = uri;
-            Exception = exception;
-        }
     }
 
     public class NavigationService
@@ -114,7 +106,7 @@ namespace Microsoft.Phone.Controls
             catch (Exception ex)
             {
                 Console.Error.WriteLine(ex);
-                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(source, ex));
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
                 return false;
             }
             page.Uri = source;
